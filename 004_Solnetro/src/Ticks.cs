@@ -1,0 +1,30 @@
+using System;
+
+namespace Solnetro
+{
+  public static class Ticks
+  {
+    /// <summary>
+    /// Converts milliseconds to ticks.
+    /// </summary>
+    /// <param name="millseconds">Time in milliseconds.</param>
+    /// <returns>The ticks.</returns>
+    public static int FromMilliseconds(int millseconds)
+    {
+      // There are 10,000 ticks per millisecond, so the int result overflows above about 214,748
+      // ms.
+      return (int)(millseconds * TimeSpan.TicksPerMillisecond);
+    }
+
+    /// <summary>
+    /// Converts ticks to milliseconds.
+    /// </summary>
+    /// <param name="ticks">The ticks to convert.</param>
+    /// <returns>The milliseconds.</returns>
+    public static int ToMilliseconds(int ticks)
+    {
+      // Integer division truncates, e.g. 19,999 ticks gives 1 ms.
+      return (int)(ticks / TimeSpan.TicksPerMillisecond);
+    }
+  }
+}

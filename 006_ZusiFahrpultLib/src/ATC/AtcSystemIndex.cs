@@ -1,0 +1,77 @@
+using System;
+using ZusiFahrpultLib.ZusiRemote;
+
+namespace ZusiFahrpultLib.ATC
+{
+  /// <summary>
+  /// Identifies the active train protection system by its numeric index and its name.
+  /// </summary>
+  public class AtcSystemIndex : ZusiRemoteObject
+  {
+    private ushort _index;
+    private string _name;
+
+    public ushort Index
+    {
+      get => _index;
+      private set
+      {
+        if (_index != value)
+        {
+          _index = value;
+          RaisePropertyChanged(nameof(Index));
+        }
+      }
+    }
+
+    public string Name
+    {
+      get => _name;
+      private set
+      {
+        if (_name != value)
+        {
+          _name = value;
+          RaisePropertyChanged(nameof(Name));
+        }
+      }
+    }
+
+    public AtcSystemIndex()
+    {
+    }
+
+    /// <summary>
+    /// Wraps a single node as this object's received data, so that Update can read its attributes.
+    /// </summary>
+    internal AtcSystemIndex(ZusiRemoteControlNode node)
+      : base(new IZusiRemoteControlItem[] { node })
+    {
+    }
+
+    public override void Update(IUpdateable source)
+    {
+      if (source is AtcSystemIndex data)
+      {
+        foreach (var item in data._receivedData)
+        {
+          if (item is ZusiRemoteControlCommonAttribute attr)
+          {
+            switch (attr.ID)
+            {
+              // This writes to the backing fields directly instead of going through the property
+              // setters, so no PropertyChanged event is raised for Index or Name when they change
+              // here.
+              case 1:
+                _index = attr.GetValue<ushort>();
+                break;
+              case 5:
+                _name = attr.GetValue<string>();
+                break;
+            }
+          }
+        }
+      }
+    }
+  }
+}
