@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 
 namespace IpcCommLib
 {
@@ -83,6 +84,7 @@ namespace IpcCommLib
         {
             _id = id;
         }
+        [JsonConstructor]
         public IpcCommand(Int32 id, Object argument)
         {
             _argument = argument;

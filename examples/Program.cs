@@ -1,0 +1,14 @@
+// Runs the short example of one part: dotnet run --project examples -- <part> [arguments]
+var part = args.Length > 0 ? args[0] : "";
+var rest = args.Skip(1).ToArray();
+
+switch (part)
+{
+  case "ipc": Examples.IpcExample.Run(rest); break;
+  case "solnetro": Examples.SolnetroExample.Run(rest); break;
+  default:
+    Console.WriteLine("usage: <part> [arguments], part one of: ipc, solnetro");
+    return 1;
+}
+
+return 0;
