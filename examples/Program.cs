@@ -6,8 +6,9 @@ switch (part)
 {
   case "ipc": Examples.IpcExample.Run(rest); break;
   case "solnetro": Examples.SolnetroExample.Run(rest); break;
+  case "ogg": Examples.OggPlayerExample.Run(rest); break;
   default:
-    Console.WriteLine("usage: <part> [arguments], part one of: ipc, solnetro");
+    Console.WriteLine("usage: <part> [arguments], part one of: ipc, solnetro, ogg");
     return 1;
 }
 

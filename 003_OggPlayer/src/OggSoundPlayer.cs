@@ -286,13 +286,15 @@ namespace OggPlayer
             while (_sounds.TryDequeue(out var _))
             {
             }
-            // stop OggSound
-            if ((_ogg != null) && 
-                _ogg.Stop())
+            // stop OggSound; read once, as the worker releases it as soon as it has stopped
+            var ogg = _ogg;
+            var item = ogg?.Item;
+            if ((ogg != null) && 
+                ogg.Stop())
             {
                 // DidPlay is raised only when Stop really halted a playing sound, so an idle
                 // player sends no event.
-                OnDidPlay(_ogg.Item, isLastSound: true);
+                OnDidPlay(item, isLastSound: true);
             }
         }
 
@@ -327,7 +329,7 @@ namespace OggPlayer
             if (looping)
             {
                 // play loop
-                PlaySoundLoopAsync(new SoundItem(soundFile, volume, cutOffFreq, loop: true));
+                PlaySoundLoopAsync(new SoundItem(soundFile, volume, cutOffFreq, looping: true));
             }
             else
             {
@@ -339,7 +341,7 @@ namespace OggPlayer
                 }
 
                 // enqueue sound req
-                _sounds.Enqueue(new SoundItem(soundFile, volume, cutOffFreq, loop: false));
+                _sounds.Enqueue(new SoundItem(soundFile, volume, cutOffFreq, looping: false));
                 // Signal after enqueuing so the woken worker is sure to find the item.
                 _haveJobsEvent.Set();
             }
@@ -362,7 +364,7 @@ namespace OggPlayer
             if (looping)
             {
                 // play loop
-                PlaySoundLoopAsync(new SoundItem(stream, volume, cutOffFreq, loop: true));
+                PlaySoundLoopAsync(new SoundItem(stream, volume, cutOffFreq, looping: true));
             }
             else
             {
@@ -374,7 +376,7 @@ namespace OggPlayer
                 }
 
                 // enqueue sound req
-                _sounds.Enqueue(new SoundItem(stream, volume, cutOffFreq, loop: false));
+                _sounds.Enqueue(new SoundItem(stream, volume, cutOffFreq, looping: false));
                 // Signal after enqueuing so the woken worker is sure to find the item.
                 _haveJobsEvent.Set();
             }
