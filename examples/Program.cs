@@ -7,8 +7,10 @@ switch (part)
   case "ipc": Examples.IpcExample.Run(rest); break;
   case "solnetro": Examples.SolnetroExample.Run(rest); break;
   case "ogg": Examples.OggPlayerExample.Run(rest); break;
+  case "display": Examples.ZusiDisplayExample.Run(rest); break;
+  case "fahrplan": Examples.FahrplanExample.Run(rest); break;
   default:
-    Console.WriteLine("usage: <part> [arguments], part one of: ipc, solnetro, ogg");
+    Console.WriteLine("usage: <part> [arguments], part one of: ipc, solnetro, ogg, display, fahrplan");
     return 1;
 }
 

@@ -17,6 +17,8 @@ public class Betriebsstellen : ZusiDocumentBase
 {
     public static readonly string Unknown = "(unbekannt)";
 
+    private static readonly ILog _log = LogManager.GetLogger(typeof(Betriebsstellen));
+
     private const string _RelativePath = @"Timetables\Deutschland\Infrastrukturdaten\ZusiDisplay\Betriebsstellen.zda";
     private readonly      BetriebsstellenCatalogue _catalogue = new BetriebsstellenCatalogue();
     private               bool _dirty;
