@@ -219,7 +219,7 @@ namespace ZusiFahrpultLib
         /// </summary>
         private void Assemble()
         {
-            // Children are added on every call and nothing here clears them.
+            ClearChildren();
             AddChild(new ZusiRemoteControlAttributeString(1, _combiSwitch.Name));
 
             foreach (CombiSwitchFunction function in _combiSwitch.Functions)

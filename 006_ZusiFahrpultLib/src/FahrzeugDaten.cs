@@ -313,9 +313,7 @@ namespace ZusiFahrpultLib
 			{
 				if(_hll != value)
                 {
-					// Raises the change under the name "Hll", not "HasHll", so bindings to HasHll
-					// are not notified by this setter.
-					_hll = value; RaisePropertyChanged("Hll");
+					_hll = value; RaisePropertyChanged(nameof(HasHll));
                 }
 			}
 		}

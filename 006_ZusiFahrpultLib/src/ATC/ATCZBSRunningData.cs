@@ -186,7 +186,7 @@ namespace ZusiFahrpultLib.ATC
                             // raises no change notice, and a fresh object is built on every
                             // update.
                             case 3:
-                                _oldSystemInfo = new AtcSystemIndex(node);
+                                _oldSystemInfo = CreateFromSource<AtcSystemIndex>(node);
                                 break;
                         }
                     }

@@ -41,7 +41,7 @@ namespace ZusiFahrpultLib.ATC
 
 
         public AtcETCSLevelAnnouncement() : base() { }
-        internal AtcETCSLevelAnnouncement(ZusiRemoteControlNode node) : base(node) { }
+        internal AtcETCSLevelAnnouncement(ZusiRemoteControlNode node) : base([node]) { }
 
         /// <summary>
         /// The fields are read from the parsed source and written to this instance through the
@@ -109,7 +109,7 @@ namespace ZusiFahrpultLib.ATC
 
 
         public AtcETCSModeAnnouncement() : base() { }
-        internal AtcETCSModeAnnouncement(ZusiRemoteControlNode node) : base(node) { }
+        internal AtcETCSModeAnnouncement(ZusiRemoteControlNode node) : base([node]) { }
 
         /// <summary>
         /// This has the same wire layout as the level announcement: attribute 1 is a level and
@@ -217,7 +217,7 @@ namespace ZusiFahrpultLib.ATC
 
 
         public AtcETCSPreviewPoint() : base() { }
-        internal AtcETCSPreviewPoint(ZusiRemoteControlNode node) : base(node) { }
+        internal AtcETCSPreviewPoint(ZusiRemoteControlNode node) : base([node]) { }
 
         /// <summary>
         /// Each attribute sets one field. A field missing from the frame keeps its earlier value,
@@ -269,7 +269,7 @@ namespace ZusiFahrpultLib.ATC
 
         public AtcETCSRadio() { }
 
-        public AtcETCSRadio(ZusiRemoteControlNode node) : base(node) { }
+        public AtcETCSRadio(ZusiRemoteControlNode node) : base([node]) { }
 
         /// <summary>
         /// Only attribute 1, the radio state as a byte, is read. Everything else is ignored.
@@ -1127,7 +1127,7 @@ namespace ZusiFahrpultLib.ATC
 
         public AtcETCSTrainData() : base() { }
 
-        internal AtcETCSTrainData(ZusiRemoteControlNode node) : base(node) { }
+        internal AtcETCSTrainData(ZusiRemoteControlNode node) : base([node]) { }
 
         /// <summary>
         /// Fields missing from a frame keep their last values. Train data is held for the lifetime

@@ -1,0 +1,28 @@
+namespace ZusiFahrpultLib
+{
+    /// <summary>
+    /// Ein Datenobjekt, das seine Werte aus einem anderen übernimmt.
+    /// </summary>
+    public interface IUpdateable
+    {
+        /// <summary>
+        /// Überträgt die Daten aus dem angegebenen Datenobjekt.
+        /// </summary>
+        /// <param name="source">Informationsquelle</param>
+        void Update(IUpdateable source);
+    }
+
+    /// <summary>
+    /// Kennzeichnet eine Bedienhandlung.
+    /// </summary>
+    public interface IOperation
+    {
+    }
+
+    /// <summary>
+    /// Kennzeichnet ein Zugbeeinflussungssystem.
+    /// </summary>
+    public interface IAtc
+    {
+    }
+}

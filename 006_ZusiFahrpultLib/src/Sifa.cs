@@ -1,0 +1,40 @@
+using ZusiFahrpultLib.ZusiRemote;
+
+namespace ZusiFahrpultLib
+{
+    /// <summary>
+    /// Infopaket Sifa
+    /// </summary>
+    public class Sifa : ZusiRemoteObject
+    {
+        /// <summary>
+        /// Erstellt eine leere Instanz.
+        /// </summary>
+        public Sifa()
+        {
+            // keine Aktivitäten
+        }
+
+        /// <summary>
+        /// Erstellt eine Instanz für die angegebenen Quelldaten.
+        /// </summary>
+        /// <param name="node">Knoten</param>
+        internal Sifa(ZusiRemoteControlNode node) : base([node])
+        {
+            // keine Aktivitäten
+        }
+
+        /// <summary>
+        /// Übernimmt die empfangenen Daten aus anderen Datenobjekten.
+        /// </summary>
+        /// <param name="source">Informationsquelle</param>
+        public override void Update(IUpdateable source)
+        {
+            if (source is Sifa upSource)
+            {
+                this._receivedData.Clear();
+                this._receivedData.AddRange(upSource._receivedData);
+            }
+        }
+    }
+}
