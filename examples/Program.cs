@@ -9,8 +9,9 @@ switch (part)
   case "ogg": Examples.OggPlayerExample.Run(rest); break;
   case "display": Examples.ZusiDisplayExample.Run(rest); break;
   case "fahrplan": Examples.FahrplanExample.Run(rest); break;
+  case "fahrpult": Examples.FahrpultExample.Run(rest); break;
   default:
-    Console.WriteLine("usage: <part> [arguments], part one of: ipc, solnetro, ogg, display, fahrplan");
+    Console.WriteLine("usage: <part> [arguments], part one of: ipc, solnetro, ogg, display, fahrplan, fahrpult");
     return 1;
 }
 

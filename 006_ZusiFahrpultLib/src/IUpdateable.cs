@@ -20,9 +20,10 @@ namespace ZusiFahrpultLib
     }
 
     /// <summary>
-    /// Kennzeichnet ein Zugbeeinflussungssystem.
+    /// Kennzeichnet ein Zugbeeinflussungssystem; es übernimmt Daten wie die anderen Datenobjekte
+    /// (AtcObject.Update nimmt ein anderes AtcObject als Quelle).
     /// </summary>
-    public interface IAtc
+    public interface IAtc : IUpdateable
     {
     }
 }

@@ -35,6 +35,9 @@ namespace Tests.ZusiFahrpultLib
       var zbs = new AtcZBSRunningData();
       zbs.Update(atc.RunningData);
       Assert.Equal((ZBSState)2, zbs.State);
+      var keptAtc = new AtcObject();
+      keptAtc.Update(atc);
+      Assert.Equal("ZBS", keptAtc.Bauart);
 
       var doors = new Tueren();
       doors.Update((IUpdateable)values[1].Value);
