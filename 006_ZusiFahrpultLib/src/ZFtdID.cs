@@ -26,9 +26,9 @@ namespace ZusiFahrpultLib
     {
         public ZFtdID ID { get; }
 
-        public object Value { get; }
+        public object? Value { get; }
 
-        public FtdIdValuePair(ZFtdID id, object value)
+        public FtdIdValuePair(ZFtdID id, object? value)
         {
             ID = id;
             Value = value;

@@ -14,17 +14,17 @@ namespace Tests.ZusiFahrpultLib
       ((ZusiRemoteControlCommonAttribute)node[new ZusiRemoteID(path)]!).GetValue<T>();
 
     [Fact]
-    public void ConnectAnnouncesCabAndNeededData()
+    public async Task ConnectAnnouncesCabAndNeededData()
     {
       using var zusi = StandIn();
       var run = zusi.RunAsync();
       using var client = new ZusiClient("Testpult", "1.2");
-      ClientConnectedEventArgs? connected = null;
+      ClientConnectedEventArgs connected = null;
       client.ClientConnected += (s, e) => connected = e;
 
       Assert.True(client.Connect("127.0.0.1", zusi.Port, [ZFtdID.StatusTueren, ZFtdID.StatusZugverband], true, false));
       Assert.True(client.WaitForDisconnect(5000));
-      run.Wait();
+      await run;
 
       Assert.True(connected!.ClientAccepted);
       Assert.True(connected.NeededDataAccepted);
@@ -43,16 +43,16 @@ namespace Tests.ZusiFahrpultLib
     }
 
     [Fact]
-    public void RefusedHelloSendsNoNeededData()
+    public async Task RefusedHelloSendsNoNeededData()
     {
       using var zusi = new global::ZusiStandIn.ZusiStandIn(0, []) { AcceptHello = false, Log = TextWriter.Null, Linger = TimeSpan.FromMilliseconds(500) };
       var run = zusi.RunAsync();
       using var client = new ZusiClient("Testpult", "1.2");
-      ClientConnectedEventArgs? connected = null;
+      ClientConnectedEventArgs connected = null;
       client.ClientConnected += (s, e) => connected = e;
 
       Assert.False(client.Connect("127.0.0.1", zusi.Port, [ZFtdID.StatusTueren], true, true));
-      run.Wait();
+      await run;
 
       Assert.False(connected!.ClientAccepted);
       Assert.False(connected.NeededDataAccepted);
@@ -60,7 +60,7 @@ namespace Tests.ZusiFahrpultLib
     }
 
     [Fact]
-    public void MessagesComeAsEventsInOrderUntilZusiCloses()
+    public async Task MessagesComeAsEventsInOrderUntilZusiCloses()
     {
       using var zusi = StandIn(
         Node(2, Node(0x0A, Node(102, Str(1, "Türsystem SAT"), U8(2, 2), U8(3, 6)))),
@@ -84,7 +84,7 @@ namespace Tests.ZusiFahrpultLib
 
       client.Connect("127.0.0.1", zusi.Port, [ZFtdID.StatusTueren], true, true);
       Assert.True(client.WaitForDisconnect(5000));
-      run.Wait();
+      await run;
 
       Assert.Equal(new[] { "data 2", "data 4", "data 10", "ftd StatusTueren", "data 10", "ftd 1", "data 11", "operation KeyboardCommand", "data 12", "prog 3=2" }, events);
       Assert.Equal(6, dumps.Count);
@@ -95,7 +95,7 @@ namespace Tests.ZusiFahrpultLib
     }
 
     [Fact]
-    public void CommandsReachZusi()
+    public async Task CommandsReachZusi()
     {
       using var zusi = StandIn();
       var run = zusi.RunAsync();
@@ -108,7 +108,7 @@ namespace Tests.ZusiFahrpultLib
       combi.CurrentNotch = 4;
       client.Send(command);
       client.Disconnect();
-      run.Wait();
+      await run;
 
       var control = zusi.Received[2];
       Assert.Equal((short)-1, Attr<short>(control, 2, 0x010B, (int)ControlCommand.Pause, 1));
