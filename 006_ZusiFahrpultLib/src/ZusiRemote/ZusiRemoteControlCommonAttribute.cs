@@ -6,25 +6,18 @@ namespace ZusiFahrpultLib.ZusiRemote
     /// <summary>
     /// An attribute of a message: an ID and its data, read as the type the caller asks for.
     /// </summary>
-    public class ZusiRemoteControlCommonAttribute : IZusiRemoteControlItem
+    public class ZusiRemoteControlCommonAttribute : ZusiRemoteControlItem
     {
         #region Properties
-        public int ID { get; }
-
-        internal ZusiRemoteControlNode? Parent { get; set; }
-
-        public ZusiRemoteID UniqueID => Parent?.UniqueID.Append(ID) ?? new ZusiRemoteID(ID);
-
-        public IEnumerable<IZusiRemoteControlItem> Children => [];
+        public override IEnumerable<IZusiRemoteControlItem> Children => [];
 
         internal byte[] Data { get; }
 
         internal int Size => Data.Length;
         #endregion
 
-        internal ZusiRemoteControlCommonAttribute(int id, byte[] data)
+        internal ZusiRemoteControlCommonAttribute(int id, byte[] data) : base(id)
         {
-            ID = id;
             Data = data;
         }
 

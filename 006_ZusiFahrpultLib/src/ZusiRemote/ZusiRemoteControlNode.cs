@@ -3,20 +3,14 @@ namespace ZusiFahrpultLib.ZusiRemote
     /// <summary>
     /// A node of a message: an ID and its children, nodes and attributes, in the order received.
     /// </summary>
-    public class ZusiRemoteControlNode : IZusiRemoteControlItem
+    public class ZusiRemoteControlNode : ZusiRemoteControlItem
     {
         #region Variables
         private readonly List<IZusiRemoteControlItem> _children = new();
         #endregion
 
         #region Properties
-        public int ID { get; }
-
-        internal ZusiRemoteControlNode? Parent { get; set; }
-
-        public ZusiRemoteID UniqueID => Parent?.UniqueID.Append(ID) ?? new ZusiRemoteID(ID);
-
-        public IEnumerable<IZusiRemoteControlItem> Children => _children;
+        public override IEnumerable<IZusiRemoteControlItem> Children => _children;
 
         public bool HasChildren => _children.Count > 0;
 
@@ -48,9 +42,8 @@ namespace ZusiFahrpultLib.ZusiRemote
         }
         #endregion
 
-        public ZusiRemoteControlNode(int id)
+        public ZusiRemoteControlNode(int id) : base(id)
         {
-            ID = id;
         }
 
         /// <summary>
@@ -58,14 +51,9 @@ namespace ZusiFahrpultLib.ZusiRemote
         /// </summary>
         public void AddChild(IZusiRemoteControlItem item)
         {
-            switch (item)
+            if (item is ZusiRemoteControlItem child)
             {
-                case ZusiRemoteControlNode node:
-                    node.Parent = this;
-                    break;
-                case ZusiRemoteControlCommonAttribute attr:
-                    attr.Parent = this;
-                    break;
+                child.Parent = this;
             }
             _children.Add(item);
         }
