@@ -15,6 +15,12 @@ namespace Tests.ZusiDisplayLib
       Assert.Equal("KRM", bst.GetAbbrForStationName("Remagen"));
       Assert.False(bst.HasAbbreviation("KX"));
       Assert.False(bst.IsDirty);
+
+      var latin1 = Path.GetTempFileName();
+      File.WriteAllBytes(latin1, System.Text.Encoding.Latin1.GetBytes(
+        "<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?><Railway><AbbreviationList><Abbreviation Name=\"Köln Hbf\">KK</Abbreviation></AbbreviationList></Railway>"));
+      Assert.Equal(new[] { "Köln Hbf" }, new Betriebsstellen(latin1).Names);
+      File.Delete(latin1);
     }
 
     [Fact]

@@ -41,7 +41,13 @@ namespace ZusiKlassenLib.Common
             if (string.IsNullOrEmpty(filename) || !File.Exists(filename))
                 return;
 
-            using (var reader = (encoding != null) ? new StreamReader(filename, encoding) : new StreamReader(filename, true))
+            if (encoding == null)
+            {
+                ParseDocument(XDocument.Load(filename));
+                return;
+            }
+
+            using (var reader = new StreamReader(filename, encoding))
             {
                 ParseDocument(XDocument.Load(reader));
             }
