@@ -13,7 +13,7 @@ namespace ZusiFahrpultLib
         /// <param name="node">Knoten</param>
         public KeyboardCommand(ZusiRemoteControlNode node) : base(node.ID)
         {
-            foreach (var child in node.Children.ToList())
+            foreach (var child in node.Children)
             {
                 AddChild(child);
             }
