@@ -15,7 +15,7 @@ namespace Examples
       {
         var bst = new Betriebsstellen(args[0]);
         var found = bst.GetBetriebsstelleFromTimeTableName(args[1]);
-        Console.WriteLine($"{bst.Names.Count} stations; {args[1]}: abbreviation {bst.GetAbbrForStationName(args[1])}, " +
+        Console.WriteLine($"{bst.Names?.Count ?? 0} stations; {args[1]}: abbreviation {bst.GetAbbrForStationName(args[1])}, " +
           $"by abbreviation {bst.GetBetriebsstelleFromAbbreviation(args[1])}, by timetable name {found?.ToString() ?? "none"}");
         return;
       }

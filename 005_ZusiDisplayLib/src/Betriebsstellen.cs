@@ -60,7 +60,7 @@ public class Betriebsstellen : ZusiDocumentBase
     {
         if (_catalogue.ContainsKey(bst, true))
         {
-            _catalogue[bst].FplName = fplName;
+            _catalogue[_catalogue.GetKey(bst)].FplName = fplName;
             _dirty                  = true;
         }
     }
@@ -68,7 +68,7 @@ public class Betriebsstellen : ZusiDocumentBase
     public string GetAbbrForStationName(string stationName, string defaultValue = "---")
     {
         return !string.IsNullOrEmpty(stationName) && _catalogue.ContainsKey(stationName, true)
-            ? _catalogue[stationName].Abbreviation
+            ? _catalogue[_catalogue.GetKey(stationName)].Abbreviation
             : defaultValue;
     }
 
@@ -100,7 +100,7 @@ public class Betriebsstellen : ZusiDocumentBase
         if (!string.IsNullOrEmpty(fpln))
         {
             if (_catalogue.ContainsKey(fpln, true))
-                return _catalogue[fpln];
+                return _catalogue[_catalogue.GetKey(fpln)];
 
             try
             {
@@ -115,7 +115,7 @@ public class Betriebsstellen : ZusiDocumentBase
 
             string fpl0 = fpln.StripPostfix("Hp");
             if (_catalogue.ContainsKey(fpl0, true))
-                return _catalogue[fpl0];
+                return _catalogue[_catalogue.GetKey(fpl0)];
         }
 
         return null;
@@ -145,7 +145,7 @@ public class Betriebsstellen : ZusiDocumentBase
     {
         if (_catalogue.ContainsKey(bst, true))
         {
-            _catalogue.Remove(bst);
+            _catalogue.Remove(_catalogue.GetKey(bst));
 
             if (_dirty = _catalogue.Dirty)
                 SetNames();
@@ -269,6 +269,16 @@ public class Betriebsstellen : ZusiDocumentBase
                 return base.ContainsKey(key);
 
             return Keys.Contains(key, new CaseInsensitiveStringEqualityComparer());
+        }
+
+        /// <summary>
+        /// The key as stored for a name in any case; the exact name when present.
+        /// </summary>
+        public string GetKey(string name)
+        {
+            return base.ContainsKey(name)
+                ? name
+                : Keys.FirstOrDefault(k => new CaseInsensitiveStringEqualityComparer().Equals(k, name)) ?? name;
         }
 
         public bool ContainsValue(string abbr)

@@ -46,6 +46,20 @@ namespace Tests.ZusiDisplayLib
     }
 
     [Fact]
+    public void NamesInAnotherLetterCaseFindTheStation()
+    {
+      var bst = new Betriebsstellen(Catalogue);
+
+      Assert.Equal("KK", bst.GetAbbrForStationName("KÖLN HBF"));
+      Assert.Equal("Remagen", bst.GetBetriebsstelleFromTimeTableName("REMAGEN").Name);
+      Assert.Equal("Remagen", bst.GetBetriebsstelleFromTimeTableName("remagen Hp").Name);
+      bst.AddFplNameForBetriebsstelle("bonn hbf", "Bonn Pbf");
+      Assert.Equal("KB", bst.GetBetriebsstelleFromTimeTableName("Bonn Pbf").Abbreviation);
+      Assert.True(bst.Remove("köln hbf"));
+      Assert.Equal(new[] { "Bonn Hbf", "Remagen" }, bst.Names);
+    }
+
+    [Fact]
     public void ChangesMarkDirtyAndSurviveSaving()
     {
       var bst = new Betriebsstellen(Catalogue);
