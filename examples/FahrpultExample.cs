@@ -14,6 +14,8 @@ namespace Examples
     {
       using var client = new ZusiClient("Fahrpult-Beispiel", "1.0");
       var kept = new Dictionary<Type, IUpdateable>();
+      void Watch(object part) => ((INotifyPropertyChanged)part).PropertyChanged += (o, p) =>
+        Console.WriteLine($"{o!.GetType().Name}.{p.PropertyName} = {o.GetType().GetProperty(p.PropertyName!)?.GetValue(o)}");
 
       client.ClientConnected += (s, e) => Console.WriteLine(
         $"connected: accepted {e.ClientAccepted}, data accepted {e.NeededDataAccepted}, Zusi {e.ZusiVersion} ({e.ZusiConnectionInfo}), timetable {e.TimeTableDate}");
@@ -28,13 +30,24 @@ namespace Examples
         {
           if (pair.Value is IUpdateable received)
           {
-            // One long-lived object per kind; train protection systems all go into one AtcObject.
+            // One long-lived object per kind; train protection is one AtcObject with the parts of
+            // the system first received.
             var kind = received is AtcObject ? typeof(AtcObject) : received.GetType();
             if (!kept.TryGetValue(kind, out var target))
             {
-              kept[kind] = target = (IUpdateable)Activator.CreateInstance(kind)!;
-              ((INotifyPropertyChanged)target).PropertyChanged += (o, p) =>
-                Console.WriteLine($"{kind.Name}.{p.PropertyName} = {o!.GetType().GetProperty(p.PropertyName!)?.GetValue(o)}");
+              kept[kind] = target = received switch
+              {
+                AtcZBS => new AtcObject(new AtcZBSSettings(), new AtcZBSRunningData()),
+                AtcETCS => new AtcObject(new AtcETCSSettings(), new AtcETCSRunningData()),
+                AtcFahrsperre => new AtcFahrsperre(),
+                _ => (IUpdateable)Activator.CreateInstance(kind)!
+              };
+              Watch(target);
+              if (target is AtcObject atc)
+              {
+                Watch(atc.Settings);
+                Watch(atc.RunningData);
+              }
             }
             target.Update(received);
             if (target is Zugverband consist)
