@@ -162,15 +162,14 @@ namespace DDSLib.WPF
                 ? new Int32Rect(0, 0, this.PixelWidth, this.PixelHeight)
                 : sourceRect;
 
-            // The loop covers rows 0 through rect.Y + rect.Height - 1, copying rect.Width * 4
-            // bytes from byte rect.X * 4 of each row. Source and destination share one offset,
-            // advanced by the caller's stride. With stride 40, row 3 begins at byte 120 plus
-            // rect.X * 4.
-            for (int y = rect.Y + rect.Height, srcIndex = 0, index = rect.X * 4;
+            // Copies rows rect.Y up to rect.Y + rect.Height - 1, rect.Width * 4 bytes per row. A
+            // source row starts at byte (row * PixelWidth + rect.X) * 4; the rows are written from
+            // byte offset on, advanced by the caller's stride.
+            for (int y = rect.Y + rect.Height, srcIndex = rect.Y, index = offset;
                 srcIndex < y;
                 ++srcIndex, index += stride)
             {
-                Array.Copy(_buffer, index, pixels, index, rect.Width * 4);
+                Array.Copy(_buffer, (srcIndex * this.PixelWidth + rect.X) * 4, pixels, index, rect.Width * 4);
             }
         }
 
