@@ -35,16 +35,20 @@ namespace OggPlayer {
 	    /// </summary>
 	    public bool Stop()
 	    {
-	        if (_waveOut != null)
+	        // Locked against the start in PlayAsync, so a released device is never played.
+	        lock (_lock)
 	        {
-	            _waveOut.Stop();
-	            // Releasing the device lets a second Stop, or Dispose after Stop, return false
-	            // without touching it.
-	            Dispose(ref _waveOut);
-	            return true;
-	        }
+	            if (_waveOut != null)
+	            {
+	                _waveOut.Stop();
+	                // Releasing the device lets a second Stop, or Dispose after Stop, return false
+	                // without touching it.
+	                Dispose(ref _waveOut);
+	                return true;
+	            }
 
-	        return false;
+	            return false;
+	        }
 	    }
 
 	    public float Volume
@@ -87,14 +91,19 @@ namespace OggPlayer {
 
 	    private async void PlayAsync()
 	    {
-	        // Playback is started on a worker thread so the caller is not blocked.
+	        // Playback is started on a worker thread so the caller is not blocked. A Stop or
+	        // Dispose that came first has released the device, and nothing is played.
 	        await Task.Run(() =>
 	        {
-	            _waveOut.Play();
+	            lock (_lock)
+	            {
+	                _waveOut?.Play();
+	            }
 	        });
 	    }
 
 	    private SoundItem _item = null;
 	    private WaveOut _waveOut = null;
+	    private readonly object _lock = new();
 	}
 }

@@ -58,10 +58,11 @@ namespace OggPlayer
         {
             if (disposing)
             {
-                // free managed resources
+                // free managed resources; the device goes first, so it no longer reads the item
+                // and its PlaybackStopped has set the event before that is released
+                Dispose(ref _wave);
                 Dispose(ref _item);
                 Dispose(ref _stoppedEvent);
-                Dispose(ref _wave);
                 // _vorbis is typed as IWaveProvider, which has no Dispose, so the reader is
                 // reached through this type test.
                 if (_vorbis is IDisposable vorbisDisposble)
@@ -183,9 +184,9 @@ namespace OggPlayer
         {
             // Only a sound that is actually playing counts; callers read false as "nothing was
             // halted".
-            if (_wave is { PlaybackState: PlaybackState.Playing })
+            if (_wave is { PlaybackState: PlaybackState.Playing } wave)
             {
-                _wave.Stop();
+                wave.Stop();
                 return true;
             }
             return false;

@@ -134,7 +134,8 @@ namespace OggPlayer
         {
             if (disposing)
             {
-                // Release the sound first, then the worker, then the events the worker waits on.
+                // Release the sounds first, then the worker, then the events the worker waits on.
+                _currentLoopSound_.Clear();
                 Dispose(ref _ogg);
                 Dispose(ref _player);
                 Dispose(ref _completedEvent);
@@ -305,8 +306,9 @@ namespace OggPlayer
             // CancelAsync only sets a flag. This wakes a worker blocked on an empty queue so it
             // can see the flag and leave.
             _haveJobsEvent.Set();
-            // Gives up after 11 s, for example when a long sound is still playing, and returns
-            // whether or not the worker has finished.
+            // A sound still playing is stopped, so the worker finishes it and leaves.
+            _ogg?.Stop();
+            // Gives up after 11 s, and returns whether or not the worker has finished.
             _completedEvent.WaitOne(11000);
         }
 
@@ -391,12 +393,16 @@ namespace OggPlayer
 
         private void StopSoundLoop_impl()
         {
-            if (_currentLoopSound_.HasValue)
+            // Under the same lock as starting a loop, so two callers never stop the same sound.
+            lock (_currentLoopSound_)
             {
-                // DidPlay is raised before the sound is disposed, while its Item can still be
-                // read.
-                OnDidPlay(_currentLoopSound_.Value.Item, isLastSound: true);
-                _currentLoopSound_.Clear();
+                if (_currentLoopSound_.HasValue)
+                {
+                    // DidPlay is raised before the sound is disposed, while its Item can still be
+                    // read.
+                    OnDidPlay(_currentLoopSound_.Value.Item, isLastSound: true);
+                    _currentLoopSound_.Clear();
+                }
             }
         }
 
@@ -409,14 +415,25 @@ namespace OggPlayer
             await Task.Run(()=>
             {
                 // Only one loop sound is kept: the previous one is stopped, reported and disposed
-                // first.
-                StopSoundLoop_impl();
-                // start loop sound
-                _currentLoopSound_.Value = new OggLoopSound(soundItem);
-                OnWillPlay(soundItem);
-                // WillPlay is raised before playback starts, matching the order used for one-shot
-                // sounds.
-                _currentLoopSound_.Value.Play();
+                // first, under a lock, so a loop started at the same time waits for this one.
+                lock (_currentLoopSound_)
+                {
+                    try
+                    {
+                        StopSoundLoop_impl();
+                        // start loop sound
+                        _currentLoopSound_.Value = new OggLoopSound(soundItem);
+                        OnWillPlay(soundItem);
+                        // WillPlay is raised before playback starts, matching the order used for
+                        // one-shot sounds.
+                        _currentLoopSound_.Value.Play();
+                    }
+                    catch (Exception ex)
+                    {
+                        // error; nothing is left to throw on the thread pool
+                        Log.ErrorFormat("playing loop failed: {0}", ex.ToString());
+                    }
+                }
             });
         }
         #endregion

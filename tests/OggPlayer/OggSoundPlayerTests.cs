@@ -127,6 +127,30 @@ namespace Tests.OggPlayer
       Assert.Equal("did loop.wav True", rec.Next());
       OggSoundPlayer.StopSoundLoop();
       Assert.False(rec.Events.TryTake(out _, 300));
+
+      // A stream that is no wave data plays nothing; two loops at once leave the second playing.
+      OggSoundPlayer.PlaySoundLoop(File.OpenRead(Sound("one.ogg")));
+      Assert.False(rec.Events.TryTake(out _, 300));
+      OggSoundPlayer.PlaySoundLoop(Sound("loop.wav"));
+      OggSoundPlayer.PlaySoundLoop(Sound("loop.wav"));
+
+      Assert.Equal(new[] { "will loop.wav", "did loop.wav True", "will loop.wav" }, new[] { rec.Next(), rec.Next(), rec.Next() });
+      OggSoundPlayer.StopSoundLoop();
+      Assert.Equal("did loop.wav True", rec.Next());
+      Assert.False(rec.Events.TryTake(out _, 300));
+    }
+
+    [Fact]
+    public void SoundsReleasedWhilePlayingStopQuietly()
+    {
+      var sound = new OggSound(new SoundItem(Sound("one.ogg"), 1, OggSoundPlayer.CUTOFF_FREQ_OFF, looping: false));
+      Assert.True(sound.Play());
+      sound.Dispose();
+
+      var loop = new OggLoopSound(new SoundItem(Sound("loop.wav"), 1, OggSoundPlayer.CUTOFF_FREQ_OFF, looping: true));
+      Assert.True(loop.Play());
+      loop.Dispose();
+      Assert.False(loop.Play());
     }
   }
 }
