@@ -66,7 +66,7 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectCollection : IEnumerable
+    public class ManagementObjectCollection : IEnumerable, IDisposable
     {
         private readonly List<ManagementObject> _objects;
 
@@ -76,15 +76,29 @@ namespace System.Management
         }
 
         public IEnumerator GetEnumerator() => _objects.GetEnumerator();
+
+        /// <summary>
+        /// Nothing to release here; WMI's collection holds handles.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 
-    public class ManagementObject
+    public class ManagementObject : IDisposable
     {
         public PropertyDataCollection Properties { get; }
 
         internal ManagementObject(string processorID)
         {
             Properties = new PropertyDataCollection(new PropertyData(processorID));
+        }
+
+        /// <summary>
+        /// Nothing to release here; a WMI object holds handles.
+        /// </summary>
+        public void Dispose()
+        {
         }
     }
 

@@ -15,10 +15,11 @@ public static class Misc
         string id = null;
         using (ManagementClass mc = new ManagementClass("win32_processor"))
         {
-            ManagementObjectCollection moc = mc.GetInstances();
+            using ManagementObjectCollection moc = mc.GetInstances();
             foreach (ManagementObject mo in moc)
             {
-                id = mo.Properties["processorID"].Value.ToString();
+                using (mo)
+                    id = mo.Properties["processorID"].Value.ToString();
                 break;
             }
         }
