@@ -705,21 +705,19 @@ namespace ZusiFahrpultLib
 								case 28:
 									BrakeModelLabel = a.GetValue<string>();
 									break;
-								// IDs 30 to 33 write the fields directly, so no property change is
-								// raised for HasHll, Independent, LocoState or InternalNumber.
 								case 30:
-									_hll = a.GetValue<bool>();
+									HasHll = a.GetValue<bool>();
 									break;
 								case 31:
 									// The attribute reports the coupled state, so it is inverted
 									// to mean not coupled.
-									_independent = !a.GetValue<bool>();
+									Independent = !a.GetValue<bool>();
 									break;
 								case 32:
-									_locoState = (LocoState)a.GetValue<byte>();
+									LocoState = (LocoState)a.GetValue<byte>();
 									break;
 								case 33:
-									_internalNumber = a.GetValue<string>();
+									InternalNumber = a.GetValue<string>();
 									break;
 							}
 							break;
@@ -731,9 +729,8 @@ namespace ZusiFahrpultLib
 				// settings 2 and 4 give 4.
 				var abss = _availableBrakeSettings.Where(abs => abs.Effective && (int)abs.BrakeSetting >= 1 && (int)abs.BrakeSetting <= 5).Select(abs => abs.BrakeSetting);
 				// With no qualifying setting the value becomes 6, so in Zugverband.Max this
-				// vehicle ranks above every vehicle that has settings 1 to 5. The field is written
-				// directly, without a change notification.
-				_highestBrakeSetting = abss.Any() ? abss.Max() : (BrakeSetting)6;
+				// vehicle ranks above every vehicle that has settings 1 to 5.
+				HighestBrakeSetting = abss.Any() ? abss.Max() : (BrakeSetting)6;
 			}
 		}
 

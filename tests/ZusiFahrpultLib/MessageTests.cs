@@ -129,6 +129,31 @@ namespace Tests.ZusiFahrpultLib
     }
 
     [Fact]
+    public void UpdatesOfKeptObjectsNotifyTheirChanges()
+    {
+      var changed = new List<string>();
+      void Watch(object o) => ((System.ComponentModel.INotifyPropertyChanged)o).PropertyChanged += (s, e) => changed.Add($"{s!.GetType().Name}.{e.PropertyName}");
+      AtcObject Atc(params byte[][] zbs) => (AtcObject)new FtdData(Read(Node(2, Node(0x0A, Node(101, Str(1, "ZBS"), Node(9, zbs)))))).Values.Single().Value!;
+
+      // A train protection as received, without ZUB parts, takes the next message.
+      var atc = Atc(U16(1, 2));
+      Watch(atc.RunningData);
+      atc.Update(Atc(U16(1, 3), Node(3, U16(1, 7), Str(5, "PZB"))));
+      Assert.Equal("PZB", ((AtcZBSRunningData)atc.RunningData).OldSystemInfo.Name);
+
+      var index = new AtcSystemIndex();
+      Watch(index);
+      index.Update(new AtcSystemIndex(Read(Node(3, U16(1, 7), Str(5, "PZB")))));
+
+      var vehicle = new FahrzeugDaten();
+      Watch(vehicle);
+      vehicle.Update(new FahrzeugDaten(Read(Node(1, U8(30, 1), U8(31, 0), U8(32, 2), Str(33, "4711")))));
+
+      Assert.Equal(new[] { "AtcZBSRunningData.State", "AtcZBSRunningData.OldSystemInfo", "AtcSystemIndex.Index", "AtcSystemIndex.Name",
+        "FahrzeugDaten.HasHll", "FahrzeugDaten.Independent", "FahrzeugDaten.LocoState", "FahrzeugDaten.InternalNumber", "FahrzeugDaten.HighestBrakeSetting" }, changed);
+    }
+
+    [Fact]
     public void WrongTypeAndShortMessagesThrow()
     {
       var wrongType = Read(Node(2, Node(0x0A, U16(1, 3))));

@@ -182,11 +182,10 @@ namespace ZusiFahrpultLib.ATC
                     {
                         switch (node.ID)
                         {
-                            // This sets the backing field and skips the setter, so OldSystemInfo
-                            // raises no change notice, and a fresh object is built on every
-                            // update.
+                            // A fresh object is built on every update, so OldSystemInfo raises a
+                            // change notice each time.
                             case 3:
-                                _oldSystemInfo = CreateFromSource<AtcSystemIndex>(node);
+                                OldSystemInfo = CreateFromSource<AtcSystemIndex>(node);
                                 break;
                         }
                     }

@@ -103,6 +103,7 @@ namespace ZusiFahrpultLib.ATC
         /// </summary>
         /// <param name="bauart">Bauart des ATC-Systems.</param>
         protected AtcObject(string bauart)
+            : this(new AtcSettings(), new AtcRunningData())
         {
             _bauart = bauart;
         }
@@ -115,8 +116,8 @@ namespace ZusiFahrpultLib.ATC
         protected AtcObject(string bauart, IEnumerable<ZusiRemoteControlNode> nodes)
             : this(bauart)
         {
-            // Each part is built only when at least one node carries its ID. Otherwise the field
-            // stays unset, since this(bauart) sets none of them.
+            // Each part is built only when at least one node carries its ID. Otherwise it keeps
+            // the empty part that this(bauart) sets.
             var items = from n in nodes
                         where n[_uidSettings] != null
                         select n[_uidSettings];

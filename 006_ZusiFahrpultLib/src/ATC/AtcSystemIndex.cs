@@ -59,14 +59,11 @@ namespace ZusiFahrpultLib.ATC
           {
             switch (attr.ID)
             {
-              // This writes to the backing fields directly instead of going through the property
-              // setters, so no PropertyChanged event is raised for Index or Name when they change
-              // here.
               case 1:
-                _index = attr.GetValue<ushort>();
+                Index = attr.GetValue<ushort>();
                 break;
               case 5:
-                _name = attr.GetValue<string>();
+                Name = attr.GetValue<string>();
                 break;
             }
           }
