@@ -255,9 +255,8 @@ namespace Solnetro
     public static string Unquote(this string s, string quote = "\"")
     {
       // Only one character is cut from each end, whatever the length of quote, so the default
-      // single-character quote is assumed. A lone quote character matches both checks and makes
-      // the slice throw.
-      return (s.StartsWith(quote) && s.EndsWith(quote)) ? s[1..^1] : s;
+      // single-character quote is assumed. A lone quote character is returned as it is.
+      return (s.Length > 1 && s.StartsWith(quote) && s.EndsWith(quote)) ? s[1..^1] : s;
     }
   }
 }

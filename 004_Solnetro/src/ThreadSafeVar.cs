@@ -26,8 +26,8 @@ namespace Solnetro
 
     public static implicit operator T(ThreadSafeVar<T> obj)
     {
-      // This reads the field without taking the lock, unlike the Value property.
-      return obj._value;
+      // Reads through Value, under the lock.
+      return obj.Value;
     }
   }
 }

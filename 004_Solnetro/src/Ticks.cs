@@ -9,11 +9,11 @@ namespace Solnetro
     /// </summary>
     /// <param name="millseconds">Time in milliseconds.</param>
     /// <returns>The ticks.</returns>
-    public static int FromMilliseconds(int millseconds)
+    public static long FromMilliseconds(int millseconds)
     {
-      // There are 10,000 ticks per millisecond, so the int result overflows above about 214,748
-      // ms.
-      return (int)(millseconds * TimeSpan.TicksPerMillisecond);
+      // There are 10,000 ticks per millisecond, so the result takes a long: an int would overflow
+      // above about 214,748 ms.
+      return millseconds * TimeSpan.TicksPerMillisecond;
     }
 
     /// <summary>
@@ -21,7 +21,7 @@ namespace Solnetro
     /// </summary>
     /// <param name="ticks">The ticks to convert.</param>
     /// <returns>The milliseconds.</returns>
-    public static int ToMilliseconds(int ticks)
+    public static int ToMilliseconds(long ticks)
     {
       // Integer division truncates, e.g. 19,999 ticks gives 1 ms.
       return (int)(ticks / TimeSpan.TicksPerMillisecond);

@@ -34,6 +34,8 @@ namespace Tests.Solnetro
     {
       Assert.Equal(20000, Ticks.FromMilliseconds(2));
       Assert.Equal(1, Ticks.ToMilliseconds(19999));
+      Assert.Equal(3_000_000_000L, Ticks.FromMilliseconds(300_000));
+      Assert.Equal(300_000, Ticks.ToMilliseconds(Ticks.FromMilliseconds(300_000)));
     }
 
     [Fact]
