@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.ComponentModel;
-using DDSLib.Pfim;
 
 namespace DDSLib.WPF
 {
@@ -215,7 +214,7 @@ namespace DDSLib.WPF
         private void LoadImage()
         {
             // LocalPath needs an absolute Uri.
-            _image = Pfimage.FromFile(_uriSource.LocalPath);
+            _image = Pfim.Pfim.FromFile(_uriSource.LocalPath);
             ConvertToBgra32();
         }
 
@@ -233,7 +232,7 @@ namespace DDSLib.WPF
                     _buffer = new byte[this.PixelWidth * this.PixelHeight * 4];
                     // One pixel per 3 source bytes, widened to 4 with opaque alpha. For example,
                     // pixel 1 reads bytes 3..5, writes 4..6, and sets byte 7 to 0xff.
-                    for (int num = _image.Data.Length / 3, i = 0, j = 0, k = 0; i < num; ++i, j += 3, k += 4)
+                    for (int pixelCount = _image.Data.Length / 3, i = 0, j = 0, k = 0; i < pixelCount; ++i, j += 3, k += 4)
                     {
                         Array.Copy(_image.Data, j, _buffer, k, 3);
                         _buffer[k + 3] = 0xff;

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.ComponentModel;
-using DDSLib.Pfim;
 
 namespace DDSLib.WPF
 {
@@ -222,7 +221,7 @@ namespace DDSLib.WPF
         private void LoadImage()
         {
             // LocalPath throws for a relative Uri.
-            _image = Pfimage.FromFile(_uriSource.LocalPath);
+            _image = Pfim.Pfim.FromFile(_uriSource.LocalPath);
             ConvertToBgra32();
         }
 
@@ -242,7 +241,7 @@ namespace DDSLib.WPF
                     // The pixel count comes from the data length divided by 3. Each pixel keeps
                     // its three bytes and gets alpha 0xff. Pixel 2 reads bytes 6..8, writes 8..10,
                     // and sets byte 11.
-                    for (int num = _image.Data.Length / 3, i = 0, j = 0, k = 0; i < num; ++i, j += 3, k += 4)
+                    for (int pixelCount = _image.Data.Length / 3, i = 0, j = 0, k = 0; i < pixelCount; ++i, j += 3, k += 4)
                     {
                         Array.Copy(_image.Data, j, _buffer, k, 3);
                         _buffer[k + 3] = 0xff;
