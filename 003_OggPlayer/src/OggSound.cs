@@ -65,9 +65,9 @@ namespace OggPlayer
                 Dispose(ref _stoppedEvent);
                 // _vorbis is typed as IWaveProvider, which has no Dispose, so the reader is
                 // reached through this type test.
-                if (_vorbis is IDisposable vorbisDisposble)
+                if (_vorbis is IDisposable vorbisDisposable)
                 {
-                    vorbisDisposble.Dispose();
+                    vorbisDisposable.Dispose();
                     _vorbis = null;
                 }
             }

@@ -135,7 +135,7 @@ namespace OggPlayer
             if (disposing)
             {
                 // Release the sounds first, then the worker, then the events the worker waits on.
-                _currentLoopSound_.Clear();
+                _currentLoopSound.Clear();
                 Dispose(ref _ogg);
                 Dispose(ref _player);
                 Dispose(ref _completedEvent);
@@ -388,20 +388,20 @@ namespace OggPlayer
         {
             // Clamps to 0..1, so 1.5 becomes 1 and -0.2 becomes 0. Only the current loop sound is
             // affected, not queued or playing one-shot sounds.
-            _currentLoopSound_.Volume = Math.Max(0, Math.Min(1, (float)volume));
+            _currentLoopSound.Volume = Math.Max(0, Math.Min(1, volume));
         }
 
         private void StopSoundLoop_impl()
         {
             // Under the same lock as starting a loop, so two callers never stop the same sound.
-            lock (_currentLoopSound_)
+            lock (_currentLoopSound)
             {
-                if (_currentLoopSound_.HasValue)
+                if (_currentLoopSound.HasValue)
                 {
                     // DidPlay is raised before the sound is disposed, while its Item can still be
                     // read.
-                    OnDidPlay(_currentLoopSound_.Value.Item, isLastSound: true);
-                    _currentLoopSound_.Clear();
+                    OnDidPlay(_currentLoopSound.Value.Item, isLastSound: true);
+                    _currentLoopSound.Clear();
                 }
             }
         }
@@ -416,17 +416,17 @@ namespace OggPlayer
             {
                 // Only one loop sound is kept: the previous one is stopped, reported and disposed
                 // first, under a lock, so a loop started at the same time waits for this one.
-                lock (_currentLoopSound_)
+                lock (_currentLoopSound)
                 {
                     try
                     {
                         StopSoundLoop_impl();
                         // start loop sound
-                        _currentLoopSound_.Value = new OggLoopSound(soundItem);
+                        _currentLoopSound.Value = new OggLoopSound(soundItem);
                         OnWillPlay(soundItem);
                         // WillPlay is raised before playback starts, matching the order used for
                         // one-shot sounds.
-                        _currentLoopSound_.Value.Play();
+                        _currentLoopSound.Value.Play();
                     }
                     catch (Exception ex)
                     {
@@ -630,7 +630,7 @@ namespace OggPlayer
         /// Filled on caller threads and drained only by the worker, and by Cancel_impl.
         /// </summary>
         private readonly ConcurrentQueue<SoundItem> _sounds = new();
-        private readonly CurrentLoopSound _currentLoopSound_ = new();
+        private readonly CurrentLoopSound _currentLoopSound = new();
 #nullable disable
         /// <summary>
         /// Holds the sound the worker is playing; set and released by PlayLoop and read by
