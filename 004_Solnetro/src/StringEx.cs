@@ -57,7 +57,7 @@ namespace Solnetro
     /// <param name="from">The first year.</param>
     /// <param name="until">The last year.</param>
     /// <param name="copyrightHolder">The copyright holder.</param>
-    /// <param name="romanic">true when routing the years as roman numerals.</param>
+    /// <param name="romanic">true to write the years as roman numerals.</param>
     /// <param name="args">Options for converting the year to roman numerals. It can be
     /// one (for both years) or two (one for each year) RomanNumeralOptions members.</param>
     public static string FormatCopyright(int from, int until, string copyrightHolder, bool romanic, params object[] args)
@@ -122,8 +122,8 @@ namespace Solnetro
     /// <returns>true when this string (instance) starts with a letter; false otherwise.</returns>
     public static bool StartsWithLetter(this string s)
     {
-      // The Length check is redundant after IsNullOrEmpty; null and empty both return false.
-      return (!string.IsNullOrEmpty(s) && (s.Length > 0) && (char.IsLetter(s, 0)));
+      // Null and empty both return false.
+      return (!string.IsNullOrEmpty(s) && (char.IsLetter(s, 0)));
     }
 
     /// <summary>
@@ -133,7 +133,7 @@ namespace Solnetro
     /// <returns>true when this string (instance) starts with a number; false otherwise.</returns>
     public static bool StartsWithNumber(this string s)
     {
-      return (!string.IsNullOrEmpty(s) && (s.Length > 0) && (char.IsNumber(s, 0)));
+      return (!string.IsNullOrEmpty(s) && (char.IsNumber(s, 0)));
     }
 
     /// <summary>

@@ -7,13 +7,13 @@ namespace Solnetro
     /// <summary>
     /// Converts milliseconds to ticks.
     /// </summary>
-    /// <param name="millseconds">Time in milliseconds.</param>
+    /// <param name="milliseconds">Time in milliseconds.</param>
     /// <returns>The ticks.</returns>
-    public static long FromMilliseconds(int millseconds)
+    public static long FromMilliseconds(int milliseconds)
     {
       // There are 10,000 ticks per millisecond, so the result takes a long: an int would overflow
       // above about 214,748 ms.
-      return millseconds * TimeSpan.TicksPerMillisecond;
+      return milliseconds * TimeSpan.TicksPerMillisecond;
     }
 
     /// <summary>
