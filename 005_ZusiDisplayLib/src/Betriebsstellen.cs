@@ -61,7 +61,7 @@ public class Betriebsstellen : ZusiDocumentBase
         if (_catalogue.ContainsKey(bst, true))
         {
             _catalogue[_catalogue.GetKey(bst)].FplName = fplName;
-            _dirty                  = true;
+            _dirty = true;
         }
     }
 
@@ -113,9 +113,9 @@ public class Betriebsstellen : ZusiDocumentBase
             {
             }
 
-            string fpl0 = fpln.StripPostfix("Hp");
-            if (_catalogue.ContainsKey(fpl0, true))
-                return _catalogue[_catalogue.GetKey(fpl0)];
+            string fplNameWithoutHp = fpln.StripPostfix("Hp");
+            if (_catalogue.ContainsKey(fplNameWithoutHp, true))
+                return _catalogue[_catalogue.GetKey(fplNameWithoutHp)];
         }
 
         return null;

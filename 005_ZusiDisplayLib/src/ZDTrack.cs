@@ -59,5 +59,5 @@ public class ZDTrack : ZusiObject
     /// <summary>
     /// A track is needed when any of its train groups is.
     /// </summary>
-    private bool GetIsNeeded() => _trains.Cast<ZDTrains>().Where(t => t.IsNeeded).Any();
+    private bool GetIsNeeded() => _trains.Where(t => t.IsNeeded).Any();
 }

@@ -95,5 +95,5 @@ public class ZDTrains : ZusiObject
     /// <summary>
     /// A group is needed when at least one of its trains is; an empty group never is.
     /// </summary>
-    private bool GetIsNeeded() => _trains.Cast<ZDTrain>().Where(t => t.IsNeeded).Any();
+    private bool GetIsNeeded() => _trains.Where(t => t.IsNeeded).Any();
 }
