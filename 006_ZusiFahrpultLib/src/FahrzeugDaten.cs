@@ -619,7 +619,7 @@ namespace ZusiFahrpultLib
 									break;
 
 								case 27:
-									(this._availableBrakeSettings).Add(CreateFromSource<AvailableBrakeSetting>(n));
+									this._availableBrakeSettings.Add(CreateFromSource<AvailableBrakeSetting>(n));
 									break;
 							}
 							break;
@@ -727,10 +727,10 @@ namespace ZusiFahrpultLib
 
 				// Only effective settings with values 1 to 5 take part. For example, effective
 				// settings 2 and 4 give 4.
-				var abss = _availableBrakeSettings.Where(abs => abs.Effective && (int)abs.BrakeSetting >= 1 && (int)abs.BrakeSetting <= 5).Select(abs => abs.BrakeSetting);
-				// With no qualifying setting the value becomes 6, so in Zugverband.Max this
-				// vehicle ranks above every vehicle that has settings 1 to 5.
-				HighestBrakeSetting = abss.Any() ? abss.Max() : (BrakeSetting)6;
+				var abss = _availableBrakeSettings.Where(abs => abs.Effective && abs.BrakeSetting >= BrakeSetting.G && abs.BrakeSetting <= BrakeSetting.R_Mg).Select(abs => abs.BrakeSetting);
+				// With no qualifying setting the value becomes BrakeOff (6), so in Zugverband.Max
+				// this vehicle ranks above every vehicle that has settings 1 to 5.
+				HighestBrakeSetting = abss.Any() ? abss.Max() : BrakeSetting.BrakeOff;
 			}
 		}
 

@@ -194,14 +194,14 @@ namespace ZusiFahrpultLib
                             }
                         }
                     }
-                    catch (ParserException_ ex)
+                    catch (ParserException ex)
                     {
                         // The message was read whole, so the next one can still be read.
                         _log.WarnFormat("message {0} not understood: {1}", node[0]?.UniqueID, ex.Message);
                     }
                 }
             }
-            catch (Exception ex) when (ex is IOException or ObjectDisposedException or SocketException or ParserException_)
+            catch (Exception ex) when (ex is IOException or ObjectDisposedException or SocketException or ParserException)
             {
                 // The connection was closed, by Zusi or by Disconnect, or is broken.
                 _log.Debug(ex.Message);

@@ -108,7 +108,7 @@ namespace ZusiStandIn
                 }
                 return node;
             }
-            catch (Exception ex) when (ex is IOException or ObjectDisposedException or ParserException_)
+            catch (Exception ex) when (ex is IOException or ObjectDisposedException or ParserException)
             {
                 return null;
             }

@@ -159,10 +159,10 @@ namespace Tests.ZusiFahrpultLib
       var wrongType = Read(Node(2, Node(0x0A, U16(1, 3))));
       var full = Node(2, Node(0x0A, F32(1, 1f)));
 
-      Assert.Equal(ParserError.AttributeTypeMismatch_, Assert.Throws<ParserException_>(() => new FtdData(wrongType)).ErrorCode);
-      Assert.Equal(ParserError.EndOfNodeExpected, Assert.Throws<ParserException_>(() => Read(full[..^6])).ErrorCode);
-      Assert.Equal(ParserError.EndOfNodeExpected, Assert.Throws<ParserException_>(() => Read(full[..^14])).ErrorCode);
-      Assert.Equal(ParserError.InvalidLength, Assert.Throws<ParserException_>(() => Read([.. full[..12], 1, 0, 0, 0, .. full[12..]])).ErrorCode);
+      Assert.Equal(ParserError.AttributeTypeMismatch, Assert.Throws<ParserException>(() => new FtdData(wrongType)).ErrorCode);
+      Assert.Equal(ParserError.EndOfNodeExpected, Assert.Throws<ParserException>(() => Read(full[..^6])).ErrorCode);
+      Assert.Equal(ParserError.EndOfNodeExpected, Assert.Throws<ParserException>(() => Read(full[..^14])).ErrorCode);
+      Assert.Equal(ParserError.InvalidLength, Assert.Throws<ParserException>(() => Read([.. full[..12], 1, 0, 0, 0, .. full[12..]])).ErrorCode);
       Assert.Null(ZusiRemoteControlNode.ReadFrom(new MemoryStream()));
     }
   }

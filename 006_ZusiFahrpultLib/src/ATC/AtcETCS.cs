@@ -443,15 +443,15 @@ namespace ZusiFahrpultLib.ATC
             }
         }
 
-        private float _Distance;
+        private float _distance;
         public float Distance
         {
-            get { return _Distance; }
+            get { return _distance; }
             private set
             {
-                if (_Distance != value)
+                if (_distance != value)
                 {
-                    _Distance = value;
+                    _distance = value;
                     RaisePropertyChanged("Distance");
                 }
             }

@@ -13,7 +13,7 @@ namespace ZusiFahrpultLib.ATC
         /// </summary>
         private bool _allFlashing;
         private bool _displaySomething;
-        private bool _bOnUoff;
+        private bool _bOnUOff;
         private bool _forcedBraking;
         private bool _ackExpected;
         /// <summary>
@@ -27,7 +27,7 @@ namespace ZusiFahrpultLib.ATC
         /// <summary>
         /// If the B on/off-distinction is expected to be True
         /// </summary>
-        public bool BOnUOff { get => _bOnUoff; private set { if (_bOnUoff != value) { _bOnUoff = value; RaisePropertyChanged(); } } }
+        public bool BOnUOff { get => _bOnUOff; private set { if (_bOnUOff != value) { _bOnUOff = value; RaisePropertyChanged(); } } }
         /// <summary>
         /// If a respective LZB braking would be enforced.
         /// </summary>

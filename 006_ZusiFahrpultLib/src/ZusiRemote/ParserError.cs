@@ -13,7 +13,7 @@ namespace ZusiFahrpultLib.ZusiRemote
         /// <summary>
         /// An attribute's data has not the size of the type it is read as.
         /// </summary>
-        AttributeTypeMismatch_,
+        AttributeTypeMismatch,
         /// <summary>
         /// A message does not start with a node, or an attribute's length is below 2.
         /// </summary>

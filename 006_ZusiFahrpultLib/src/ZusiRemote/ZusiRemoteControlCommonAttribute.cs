@@ -23,7 +23,7 @@ namespace ZusiFahrpultLib.ZusiRemote
 
         /// <summary>
         /// The data as T, little-endian; strings are ISO-8859-1, bool? is 0 null, 1 false, 2 true.
-        /// Throws ParserException_ (AttributeTypeMismatch_) when the data has not the size of T.
+        /// Throws ParserException (AttributeTypeMismatch) when the data has not the size of T.
         /// </summary>
         public T GetValue<T>()
         {
@@ -51,12 +51,12 @@ namespace ZusiFahrpultLib.ZusiRemote
             else if (t == typeof(double))
                 value = BinaryPrimitives.ReadDoubleLittleEndian(Sized(8));
             else
-                throw new ParserException_(ParserError.AttributeTypeMismatch_);
+                throw new ParserException(ParserError.AttributeTypeMismatch);
 
             return (T)value!;
         }
 
-        private byte[] Sized(int size) => Data.Length == size ? Data : throw new ParserException_(ParserError.AttributeTypeMismatch_);
+        private byte[] Sized(int size) => Data.Length == size ? Data : throw new ParserException(ParserError.AttributeTypeMismatch);
     }
 
     /// <summary>
@@ -78,7 +78,7 @@ namespace ZusiFahrpultLib.ZusiRemote
             uint u => BitConverter.GetBytes(u),
             float f => BitConverter.GetBytes(f),
             double d => BitConverter.GetBytes(d),
-            _ => throw new ParserException_(ParserError.AttributeTypeMismatch_),
+            _ => throw new ParserException(ParserError.AttributeTypeMismatch),
         };
     }
 

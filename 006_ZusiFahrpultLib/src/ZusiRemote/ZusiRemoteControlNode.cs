@@ -101,7 +101,7 @@ namespace ZusiFahrpultLib.ZusiRemote
 
             if (start != _nodeStart)
             {
-                throw new ParserException_(ParserError.InvalidLength);
+                throw new ParserException(ParserError.InvalidLength);
             }
 
             try
@@ -110,7 +110,7 @@ namespace ZusiFahrpultLib.ZusiRemote
             }
             catch (EndOfStreamException)
             {
-                throw new ParserException_(ParserError.EndOfNodeExpected);
+                throw new ParserException(ParserError.EndOfNodeExpected);
             }
         }
 
@@ -126,7 +126,7 @@ namespace ZusiFahrpultLib.ZusiRemote
                 }
                 else if (length < 2)
                 {
-                    throw new ParserException_(ParserError.InvalidLength);
+                    throw new ParserException(ParserError.InvalidLength);
                 }
                 else
                 {
@@ -134,7 +134,7 @@ namespace ZusiFahrpultLib.ZusiRemote
                     var data = reader.ReadBytes((int)Math.Min(length - 2, int.MaxValue));
                     if (data.Length != length - 2)
                     {
-                        throw new ParserException_(ParserError.EndOfNodeExpected);
+                        throw new ParserException(ParserError.EndOfNodeExpected);
                     }
                     node.AddChild(new ZusiRemoteControlCommonAttribute(id, data));
                 }

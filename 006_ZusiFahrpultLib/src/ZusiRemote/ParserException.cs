@@ -2,7 +2,7 @@ using static ZusiFahrpultLib.ZusiRemote.ParserError;
 
 namespace ZusiFahrpultLib.ZusiRemote
 {
-    public class ParserException_ : Exception
+    public class ParserException : Exception
     {
         #region Properties
         public ParserError ErrorCode => _error;
@@ -16,7 +16,7 @@ namespace ZusiFahrpultLib.ZusiRemote
         /// The message comes from the error code, so callers can match on ErrorCode and do not need
         /// to parse text.
         /// </summary>
-        public ParserException_(ParserError error) : base(FormatMessage(error)) 
+        public ParserException(ParserError error) : base(FormatMessage(error)) 
         {
             _error = error;
         }
@@ -27,7 +27,7 @@ namespace ZusiFahrpultLib.ZusiRemote
         static private string FormatMessage(ParserError error) => error switch {
             NoError                                 => $"No error occurred.",
             EndOfNodeExpected                       => $"End of node expected",
-            AttributeTypeMismatch_                  => $"What ever",
+            AttributeTypeMismatch                  => $"What ever",
             _                                       => $"No description available for parsing error #{error}.",
         };
     }
